@@ -281,9 +281,9 @@ namespace NorraRa.XML
         private void ValidationEventHandler(object sender, ValidationEventArgs e)
         {
             // Each finding is one line starting with Error or Warning followed by its position,
-            // for example "ErrorLine: 3, Column: 5]: ...".
+            // for example "Error [Line: 3, Column: 5]: ...".
             Messages += (((e.Severity == XmlSeverityType.Error) ? "Error" : "Warning")
-                                 + string.Format("Line: {0}, Column: {1}]: {2}", e.Exception?.LineNumber, e.Exception?.LinePosition, e.Message) 
+                                 + string.Format(" [Line: {0}, Column: {1}]: {2}", e.Exception?.LineNumber, e.Exception?.LinePosition, e.Message) 
                                  + Environment.NewLine);
 
         }
