@@ -223,13 +223,12 @@ namespace NorraRa.XML
         //        field ==> Field name
         public static string XMLtoString(string appName, string _filename, string field)
         {
-            string filename = _filename;
             try
             {
                 XmlDocument xmlDoc = new XmlDocument(); // Create an xml document object
                 // Without a resolver, external DTDs and entities are not fetched while loading.
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(filename);
+                xmlDoc.Load(_filename);
                 // A missing field returns an empty string, but a missing appName element makes the
                 // indexer null and throws, which is shown and also ends in "".
                 return xmlDoc.DocumentElement[appName][field]?.InnerText ?? "";
@@ -238,7 +237,7 @@ namespace NorraRa.XML
             {
                 MessageBox.Show(string.Format("{0}\n {1}\n {2}\n {3}\n {4} {5} {6}", 
                                               err.Message, err.Source, err.StackTrace, err.TargetSite,
-                                              appName, filename, field),
+                                              appName, _filename, field),
                                               "XMLtoString", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // Callers cannot tell a read error from an empty value; both return "".
